@@ -1,0 +1,9 @@
+namespace WindowsFirewallControl.Data
+{
+	/// <summary>
+	/// Empty data class for the licence page.
+	/// </summary>
+	public class DataEula
+	{
+	}
+}
