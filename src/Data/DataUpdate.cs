@@ -153,9 +153,9 @@ namespace WindowsFirewallControl.Data
 
 				try
 				{
-					ResourcesService.UncompressResource("wfc.rsx", cliFile);
-					ResourcesService.UncompressResource("wfcs.rsx", guiFile);
-					ResourcesService.UncompressResource("help.rsx", chmFile);
+					Expand.UncompressResource("wfc.rsx", cliFile);
+					Expand.UncompressResource("wfcs.rsx", guiFile);
+					Expand.UncompressResource("help.rsx", chmFile);
 
 					App.PauseForMilliSeconds(2 * 1000);
 				}
@@ -243,8 +243,8 @@ namespace WindowsFirewallControl.Data
 		}
 
 		/// <summary>
-		/// -1 and 100 end the step and hand control to the next wizard page; any other value only
-		/// moves the progress bar.
+		/// -1 and 100 end the step and hand control to the next wizard page; 100 after a failure
+		/// keeps the failure caption. Any other value only moves the progress bar.
 		/// </summary>
 		internal override void ReportProgress(int percentage, string result = "")
 		{
@@ -259,7 +259,7 @@ namespace WindowsFirewallControl.Data
 					break;
 
 				case 100:
-					DataCompleted.BigCaption = "Update completed successfully!";
+					DataCompleted.BigCaption = HasErrors ? "The update failed!" : "Update completed successfully!";
 					SetupViewModel.Instance.Continue(this);
 
 					break;

@@ -102,5 +102,6 @@ namespace WindowsFirewallControl.Enums
 		Windows7,
 		Windows8,
 		Windows10,
+		WindowsUnsupported,
 	}
 }

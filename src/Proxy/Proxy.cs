@@ -3,6 +3,27 @@ using WindowsFirewallControl.Data;
 
 namespace WindowsFirewallControl.Proxy {
     /// <summary>
+    /// The firewall service's contract, as far as the installer uses it.
+    /// </summary>
+    [ServiceContract]
+    public interface IProxy {
+        [OperationContract]
+        bool Subscribe();
+
+        [OperationContract]
+        void Unsubscribe();
+
+        [OperationContract]
+        bool GetActivationStatus();
+
+        /// <summary>
+        /// False for temporary makes a permanent rule. Returns false when the rule was not created.
+        /// </summary>
+        [OperationContract]
+        bool CreateRule(RuleData rule, bool temporary);
+    }
+
+    /// <summary>
     /// A session is required because callbacks go back over the subscribing client's channel;
     /// without a session the service has no duplex connection to call back on.
     /// </summary>

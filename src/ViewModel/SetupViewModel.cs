@@ -15,7 +15,7 @@ namespace WindowsFirewallControl.ViewModel
     /// Singleton that picks the first screen from the registry state and drives the install,
     /// update, EULA and run commands.
     /// </summary>
-    public class SetupViewModel : BasePropertyChanged
+    public class SetupViewModel : Common.BasePropertyChanged
     {
 
         private static SetupViewModel m_SetupViewModel;
@@ -95,7 +95,7 @@ namespace WindowsFirewallControl.ViewModel
                 {
                     // Only without a previous installation is another firewall looked for; a
                     // non-empty name shows a warning before the install screen.
-                    var fw = FirewallService.GetFirewallDetails();
+                    var fw = Utils.Utils.GetFirewallDetails();
                     if (!string.IsNullOrWhiteSpace(fw))
                     {
                         var dataExisting = DataFactory.Get.DataExisting;
