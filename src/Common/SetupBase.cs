@@ -1,5 +1,6 @@
 using WindowsFirewallControl.Data;
 using WindowsFirewallControl.Factory;
+using WindowsFirewallControl.ViewModel;
 
 namespace WindowsFirewallControl.Common
 {
@@ -32,9 +33,39 @@ namespace WindowsFirewallControl.Common
 		#region Internal methods
 
 		/// <summary>
-		/// -1 signals failure and 100 completion in DataUpdate.
+		/// -1 signals failure and 100 completion; the steps hand their captions to the method below.
 		/// </summary>
 		internal abstract void ReportProgress(int percentage, string result = "");
+
+		/// <summary>
+		/// -1 and 100 end the step and hand control to the next wizard page; 100 after a failure
+		/// keeps the failure caption. Any other value only moves the progress bar.
+		/// </summary>
+		protected void ReportProgress(int percentage, string result, string failedCaption, string completedCaption)
+		{
+			switch (percentage)
+			{
+				case -1:
+					HasErrors = true;
+					DataCompleted.BigCaption = failedCaption;
+					DataCompleted.SmallCaption = result;
+					SetupViewModel.Instance.Continue(this);
+
+					break;
+
+				case 100:
+					DataCompleted.BigCaption = HasErrors ? failedCaption : completedCaption;
+					SetupViewModel.Instance.Continue(this);
+
+					break;
+
+				default:
+					Progress.Percentage = percentage;
+					Progress.Status = result;
+
+					break;
+			}
+		}
 
 		#endregion
 	}

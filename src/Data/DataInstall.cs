@@ -6,7 +6,6 @@ using Microsoft.Win32;
 using WindowsFirewallControl.Common;
 using WindowsFirewallControl.Factory;
 using WindowsFirewallControl.Proxy;
-using WindowsFirewallControl.ViewModel;
 
 namespace WindowsFirewallControl.Data
 {
@@ -182,34 +181,10 @@ namespace WindowsFirewallControl.Data
 		}
 
 		/// <summary>
-		/// -1 and 100 end the step and hand control to the next wizard page; 100 after a failure
-		/// keeps the failure caption. Any other value only moves the progress bar.
+		/// Reports through SetupBase with this step's failure and completion captions.
 		/// </summary>
-		internal override void ReportProgress(int percentage, string result = "")
-		{
-			switch (percentage)
-			{
-				case -1:
-					HasErrors = true;
-					DataCompleted.BigCaption = "The installation failed!";
-					DataCompleted.SmallCaption = result;
-					SetupViewModel.Instance.Continue(this);
-
-					break;
-
-				case 100:
-					DataCompleted.BigCaption = HasErrors ? "The installation failed!" : "Installation completed successfully!";
-					SetupViewModel.Instance.Continue(this);
-
-					break;
-
-				default:
-					Progress.Percentage = percentage;
-					Progress.Status = result;
-
-					break;
-			}
-		}
+		internal override void ReportProgress(int percentage, string result = "") =>
+			ReportProgress(percentage, result, "The installation failed!", "Installation completed successfully!");
 
 		#endregion
 

@@ -243,34 +243,10 @@ namespace WindowsFirewallControl.Data
 		}
 
 		/// <summary>
-		/// -1 and 100 end the step and hand control to the next wizard page; 100 after a failure
-		/// keeps the failure caption. Any other value only moves the progress bar.
+		/// Reports through SetupBase with this step's failure and completion captions.
 		/// </summary>
-		internal override void ReportProgress(int percentage, string result = "")
-		{
-			switch (percentage)
-			{
-				case -1:
-					HasErrors = true;
-					DataCompleted.BigCaption = "The update failed!";
-					DataCompleted.SmallCaption = result;
-					SetupViewModel.Instance.Continue(this);
-
-					break;
-
-				case 100:
-					DataCompleted.BigCaption = HasErrors ? "The update failed!" : "Update completed successfully!";
-					SetupViewModel.Instance.Continue(this);
-
-					break;
-
-				default:
-					Progress.Percentage = percentage;
-					Progress.Status = result;
-
-					break;
-			}
-		}
+		internal override void ReportProgress(int percentage, string result = "") =>
+			ReportProgress(percentage, result, "The update failed!", "Update completed successfully!");
 
 		#endregion
 
