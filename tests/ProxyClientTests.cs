@@ -30,7 +30,7 @@ namespace WindowsFirewallControl.Tests
 			}
 
 			var expected = new List<string> {"WFC - Internet Control Message Protocol", "WFC - Windows Explorer", "WFC - Windows Firewall Control Updater"};
-			if (Environment.OSVersion.Version.Minor == 2)
+			if (Environment.OSVersion.Version >= new Version(6, 2))
 				expected.AddRange(new[] {"WFC - Windows Store (svchost.exe)", "WFC - Windows Store (wwahost.exe)"});
 			expected.AddRange(new[] {"WFC - Windows Time Service", "WFC - Windows Update", "WFC - Akamai Technologies", "WFC - Microsoft Internet Data Center", "WFC - Microsoft Limited", "WFC - VeriSign Global Registry Services"});
 

@@ -39,7 +39,7 @@ namespace WindowsFirewallControl.Common
 
 		/// <summary>
 		/// -1 and 100 end the step and hand control to the next wizard page; 100 after a failure
-		/// keeps the failure caption. Any other value only moves the progress bar.
+		/// does nothing, since -1 already did. Any other value only moves the progress bar.
 		/// </summary>
 		protected void ReportProgress(int percentage, string result, string failedCaption, string completedCaption)
 		{
@@ -54,7 +54,10 @@ namespace WindowsFirewallControl.Common
 					break;
 
 				case 100:
-					DataCompleted.BigCaption = HasErrors ? failedCaption : completedCaption;
+					if (HasErrors)
+						break;
+
+					DataCompleted.BigCaption = completedCaption;
 					SetupViewModel.Instance.Continue(this);
 
 					break;

@@ -47,7 +47,7 @@ namespace WindowsFirewallControl.Data
 
 		/// <summary>
 		/// Each stage runs only while HasErrors is false, so the first failure skips the rest and
-		/// the final 100 report keeps its failure caption.
+		/// the final 100 report then does nothing.
 		/// </summary>
 		public void Action()
 		{

@@ -45,7 +45,7 @@ namespace WindowsFirewallControl.Data
 
 		/// <summary>
 		/// Each stage runs only while HasErrors is false, so the first failure skips the rest, but
-		/// UpdateVersion and the final 100 report still run.
+		/// UpdateVersion still runs and the final 100 report then does nothing.
 		/// </summary>
 		public void Action()
 		{
@@ -81,6 +81,7 @@ namespace WindowsFirewallControl.Data
 			catch
 			{
 				HasErrors = true;
+				ReportProgress(-1, "Could not read the activation status from Windows Firewall Control service!");
 			}
 
 			if (!HasErrors)
@@ -104,7 +105,7 @@ namespace WindowsFirewallControl.Data
 
 					// Forced kill after the stop, in case the service process did not exit within
 					// the 3 second wait.
-					App.ExecuteCmd("taskkill.exe", @"/f /im _wfcs");
+					App.ExecuteCmd("taskkill.exe", @"/f /im wfcs.exe");
 					App.PauseForMilliSeconds(1 * 1000);
 				}
 				catch (Exception e)

@@ -82,7 +82,7 @@ namespace WindowsFirewallControl.Data
 
             // Allow Windows Store applications to connect to the Internet.
 
-            if (Environment.OSVersion.Version.Minor == 2)
+            if (Environment.OSVersion.Version >= new Version(6, 2))
             {
                 // Required to connect your account and download applications.
 
