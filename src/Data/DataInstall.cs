@@ -52,8 +52,8 @@ namespace WindowsFirewallControl.Data
 		public void Action()
 		{
 			var installationFolder = InstallationFolder;
-			var guiFile = Path.Combine(installationFolder, "wfcs.exe");
-			var cliFile = Path.Combine(installationFolder, "wfc.exe");
+			var serviceFile = Path.Combine(installationFolder, "wfcs.exe");
+			var appFile = Path.Combine(installationFolder, "wfc.exe");
 			var chmFile = Path.Combine(installationFolder, "wfc.chm");
 
 			ReportProgress(10, "Creating the installation folder...");
@@ -73,8 +73,8 @@ namespace WindowsFirewallControl.Data
 
 				try
 				{
-					Expand.UncompressResource("wfc.rsx", cliFile);
-					Expand.UncompressResource("wfcs.rsx", guiFile);
+					Expand.UncompressResource("wfc.rsx", appFile);
+					Expand.UncompressResource("wfcs.rsx", serviceFile);
 					Expand.UncompressResource("help.rsx", chmFile);
 
 					App.PauseForMilliSeconds(2 * 1000);
@@ -91,7 +91,7 @@ namespace WindowsFirewallControl.Data
 
 				try
 				{
-					App.ExecuteCmd("sc.exe", $@"create _wfcs binPath= \""""{guiFile}""\"" start= auto");
+					App.ExecuteCmd("sc.exe", $@"create _wfcs binPath= \""""{serviceFile}""\"" start= auto");
 					App.ExecuteCmd("sc.exe", @"failure _wfcs reset= 3600 actions= restart/60000/restart/60000//");
 					App.ExecuteCmd("sc.exe", "start _wfcs");
 
@@ -114,7 +114,7 @@ namespace WindowsFirewallControl.Data
 				{
 					if (proxyClient.Subscribe())
 					{
-						new DefaultRules().CreateRecommendedRules(proxyClient, cliFile);
+						new DefaultRules().CreateRecommendedRules(proxyClient, appFile);
 						proxyClient.Unsubscribe();
 					}
 					else
@@ -134,8 +134,8 @@ namespace WindowsFirewallControl.Data
 
 				try
 				{
-					CreateShortcut(Environment.SpecialFolder.CommonPrograms, cliFile);
-					CreateShortcut(Environment.SpecialFolder.CommonDesktopDirectory, cliFile);
+					CreateShortcut(Environment.SpecialFolder.CommonPrograms, appFile);
+					CreateShortcut(Environment.SpecialFolder.CommonDesktopDirectory, appFile);
 				}
 				catch
 				{
@@ -153,12 +153,12 @@ namespace WindowsFirewallControl.Data
 					{
 						using (var key = Registry.LocalMachine.CreateSubKey(@"Software\Microsoft\Windows\CurrentVersion\Run"))
 						{
-							key?.SetValue("Windows Firewall Control", $"\"{cliFile}\"", RegistryValueKind.String);
+							key?.SetValue("Windows Firewall Control", $"\"{appFile}\"", RegistryValueKind.String);
 						}
 					}
 
-					// Size in KB of the command-line file, as DataUpdate records it.
-					var fileSize = new FileInfo(cliFile).Length / 1024;
+					// Size in KB of the tool's program file, as DataUpdate records it.
+					var fileSize = new FileInfo(appFile).Length / 1024;
 
 					using (var key = Registry.LocalMachine.CreateSubKey(@"Software\Microsoft\Windows\CurrentVersion\Uninstall\Windows Firewall Control"))
 					{
@@ -166,7 +166,7 @@ namespace WindowsFirewallControl.Data
 						{
 							key.SetValue("DisplayName", App.AppName);
 							key.SetValue("DisplayVersion", App.AppVersion);
-							key.SetValue("InstallationPath", cliFile);
+							key.SetValue("InstallationPath", appFile);
 							key.SetValue("EstimatedSize", fileSize, RegistryValueKind.DWord);
 						}
 					}

@@ -51,8 +51,8 @@ namespace WindowsFirewallControl.Data
 		{
 			var installationFolder = DataFactory.Get.SetupData.InstallationFolder;
 			var isActivated = false;
-			var guiFile = Path.Combine(installationFolder, "wfcs.exe");
-			var cliFile = Path.Combine(installationFolder, "wfc.exe");
+			var serviceFile = Path.Combine(installationFolder, "wfcs.exe");
+			var appFile = Path.Combine(installationFolder, "wfc.exe");
 			var chmFile = Path.Combine(installationFolder, "wfc.chm");
 
 			ReportProgress(30, "Closing existing instance...");
@@ -67,9 +67,9 @@ namespace WindowsFirewallControl.Data
 
 			try
 			{
-				// The activation status is read only when the old program file exists and the
+				// The activation status is read only when the old service file exists and the
 				// subscription succeeds; otherwise isActivated stays false.
-				if ((File.Exists(guiFile)) && (proxyClient.Subscribe()))
+				if ((File.Exists(serviceFile)) && (proxyClient.Subscribe()))
 				{
 					App.PauseForMilliSeconds(1 * 1000);
 
@@ -123,15 +123,15 @@ namespace WindowsFirewallControl.Data
 
 					// Old files are deleted before extraction so a file still locked by a process
 					// fails here with a clear message.
-					if (File.Exists(cliFile))
+					if (File.Exists(appFile))
 					{
-						File.Delete(cliFile);
+						File.Delete(appFile);
 						App.PauseForMilliSeconds(1 * 1000);
 					}
 
-					if (File.Exists(guiFile))
+					if (File.Exists(serviceFile))
 					{
-						File.Delete(guiFile);
+						File.Delete(serviceFile);
 						App.PauseForMilliSeconds(1 * 1000);
 					}
 
@@ -154,8 +154,8 @@ namespace WindowsFirewallControl.Data
 
 				try
 				{
-					Expand.UncompressResource("wfc.rsx", cliFile);
-					Expand.UncompressResource("wfcs.rsx", guiFile);
+					Expand.UncompressResource("wfc.rsx", appFile);
+					Expand.UncompressResource("wfcs.rsx", serviceFile);
 					Expand.UncompressResource("help.rsx", chmFile);
 
 					App.PauseForMilliSeconds(2 * 1000);
@@ -171,9 +171,9 @@ namespace WindowsFirewallControl.Data
 			{
 				ReportProgress(90, "Starting Windows Firewall Control service...");
 
-				// The service path is reset to the new program file, wrapped in quotes so a folder
+				// The service path is reset to the new service file, wrapped in quotes so a folder
 				// with spaces still works.
-				App.ExecuteCmd("sc.exe", $@"config _wfcs binPath= \""""{guiFile}""\""");
+				App.ExecuteCmd("sc.exe", $@"config _wfcs binPath= \""""{serviceFile}""\""");
 				// The failure counter resets after 3600 seconds; the first two failures restart
 				// after 60000 ms and later ones take no action.
 				App.ExecuteCmd("sc.exe", @"failure _wfcs reset= 3600 actions= restart/60000/restart/60000//");
@@ -189,9 +189,9 @@ namespace WindowsFirewallControl.Data
 					ReportProgress(99, "Updating Windows Registry...");
 					App.PauseForMilliSeconds(1 * 1000);
 
-					// Size in KB from the command-line file only, e.g. 524288 bytes gives 512;
+					// Size in KB from the tool's program file only, e.g. 524288 bytes gives 512;
 					// integer division truncates.
-					var fileSize = new FileInfo(cliFile).Length / 1024;
+					var fileSize = new FileInfo(appFile).Length / 1024;
 
 					using (var key = Registry.LocalMachine.CreateSubKey(@"Software\Microsoft\Windows\CurrentVersion\Uninstall\Windows Firewall Control"))
 					{
@@ -225,7 +225,7 @@ namespace WindowsFirewallControl.Data
 						{
 							if (key != null)
 							{
-								key.SetValue("Windows Firewall Control", $"\"{cliFile}\"", RegistryValueKind.String);
+								key.SetValue("Windows Firewall Control", $"\"{appFile}\"", RegistryValueKind.String);
 							}
 						}
 					}
