@@ -19,7 +19,7 @@ namespace WindowsFirewallControl.Utils
                 // are registered.
                 foreach (ManagementObject fw in searcher.Get())
                 {
-                    if (!object.ReferenceEquals(fw, null))
+                    if (fw != null)
                     {
                         return fw["displayName"].ToString();
                     }
