@@ -34,13 +34,13 @@ namespace WindowsFirewallControl.Data
                     using (Stream source = new GZipStream(stream, CompressionMode.Decompress))
                     {
                         byte[] buffer = new byte[1024];
-                        int i;
+                        int read;
 
                         // Read returns 0 only at the end of the data. Each write uses the count
                         // actually read, which can be less than the 1024-byte buffer.
-                        while ((i = source.Read(buffer, 0, buffer.Length)) > 0)
+                        while ((read = source.Read(buffer, 0, buffer.Length)) > 0)
                         {
-                            destination.Write(buffer, 0, i);
+                            destination.Write(buffer, 0, read);
                         }
                     }
                 }

@@ -380,13 +380,13 @@ namespace WindowsFirewallControl.ViewModel
         {
             try
             {
-                var d = new ProcessStartInfo();
+                var startInfo = new ProcessStartInfo();
                 if (args != null)
-                    d.Arguments = args;
+                    startInfo.Arguments = args;
 
-                d.Verb = "runas";
-                d.FileName = Assembly.GetExecutingAssembly().Location;
-                Process.Start(d);
+                startInfo.Verb = "runas";
+                startInfo.FileName = Assembly.GetExecutingAssembly().Location;
+                Process.Start(startInfo);
                 Environment.Exit(0);
             }
             catch
